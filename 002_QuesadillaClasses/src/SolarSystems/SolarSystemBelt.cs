@@ -1,0 +1,6 @@
+namespace Quesadilla.Classes.SolarSystems
+{
+    public class SolarSystemBelt
+    {
+    }
+}
