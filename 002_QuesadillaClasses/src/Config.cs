@@ -8,7 +8,7 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using Quesadilla.Classes.Configuration;
-using static Quesadilla.Classes.Logfile;
+using Quesadilla.Classes.Logfile;
 
 namespace Quesadilla.Classes
 {

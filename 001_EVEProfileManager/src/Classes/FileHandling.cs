@@ -23,7 +23,7 @@ namespace EVEProfileManager.Classes {
                 foreach(String folder in profileFolders) {
                     // Leaves just the profile name, for example "...\\settings_Default" becomes
                     // "Default".
-                    items.Add(folder.Replace(profilePath + "\\settings_", ""));
+                    items.Add(folder.Replace(profilePath + Path.DirectorySeparatorChar + "settings_", ""));
                 }
             }
         }
@@ -36,7 +36,7 @@ namespace EVEProfileManager.Classes {
 				foreach (String charFile in charFiles.Where(o => !o.Contains("None") && !o.Contains("core_char__"))) {
                     // For "core_char_12345.dat" this leaves "12345"; names that do not parse as an
                     // int are ignored.
-                    String idStr = charFile.Replace(profilePath + "\\settings_" + profile + "\\core_char_", "");
+                    String idStr = charFile.Replace(profilePath + "\\settings_" + profile + Path.DirectorySeparatorChar + "core_char_", "");
                     idStr = idStr.Replace(".dat", "");
                     int characterId = -1;
                     if (int.TryParse(idStr, out characterId)) {

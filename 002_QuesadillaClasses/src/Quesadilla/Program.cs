@@ -5,22 +5,18 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Media;
-using Cyotek.Windows.Forms;
 
 
 using EVEStandard;
 using EVEStandard.Enumerations;
-using EVEStandard.Models.SSO;
 
 using Microsoft.AspNetCore;
 using Microsoft.AspNetCore.Hosting;
-using Microsoft.Toolkit.Uwp.Notifications;
 
 using Newtonsoft.Json;
 using Quesadilla.Classes;
 using Quesadilla.Classes.Configuration;
 using Quesadilla.Classes.ESIData;
-using Quesadilla.Classes.NewEden;
 using Quesadilla.Classes.Processes;
 using Quesadilla.Classes.Queues;
 using Quesadilla.Classes.Resources;
@@ -39,12 +35,9 @@ using System.Resources;
 using System.Globalization;
 using System.Collections;
 using Quesadilla.Properties;
-using Quesadilla.Classes.EveIDs;
 using System.Security.Authentication;
 using System.Windows.Forms;
 using System.Web.WebPages;
-using Quesadilla.Classes.Evepraisal;
-using Quesadilla.Classes.Serenity;
 
 namespace Quesadilla
 

@@ -12,8 +12,8 @@ namespace Quesadilla.Classes.Queues
     public class AlertQueueItem : IEquatable<AlertQueueItem>
     {
         public PathInfo Path { get; set; }
-        public Quesadilla.Classes.Logfile.LogEntry Entry { get; set; }
-        public Quesadilla.Classes.ZKill.ZKillKill Kill { get; set; }
+        public global::Quesadilla.Classes.Logfile.LogEntry Entry { get; set; }
+        public global::Quesadilla.Classes.ZKill.ZKillKill Kill { get; set; }
         public string AlertText { get; set; }
         public string MenuText { get; set; }
         public string RouteText { get; set; }

@@ -1,7 +1,5 @@
 using EVEStandard;
 
-using Quesadilla.Classes.Api;
-using Quesadilla.Classes.Polls;
 using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
@@ -14,7 +12,6 @@ using Quesadilla.Classes.ESIData;
 using EVEStandard.Enumerations;
 using Quesadilla.Classes.Queues;
 using Quesadilla.Classes.ZKill;
-using Quesadilla.Classes.Dotlan;
 using System.Linq;
 using System.Net.Http.Headers;
 
@@ -36,7 +33,7 @@ namespace Quesadilla.Classes.SolarSystems
 
         public Dictionary<int, ItemType> ItemTypes = new Dictionary<int, ItemType>();
 
-        public Dictionary<int, Quesadilla.Classes.ESIData.ESICharacter> ESICharacters = new Dictionary<int, Quesadilla.Classes.ESIData.ESICharacter>();
+        public Dictionary<int, global::Quesadilla.Classes.ESIData.ESICharacter> ESICharacters = new Dictionary<int, global::Quesadilla.Classes.ESIData.ESICharacter>();
 
         public DateTime DotlanDeltaRegions;
 
@@ -84,7 +81,7 @@ namespace Quesadilla.Classes.SolarSystems
                 {
                     StreamReader file = new StreamReader(jsonFile);
                     string json = file.ReadToEnd();
-                    this.ESICharacters = JsonConvert.DeserializeObject<Dictionary<int, Quesadilla.Classes.ESIData.ESICharacter>>(json);
+                    this.ESICharacters = JsonConvert.DeserializeObject<Dictionary<int, global::Quesadilla.Classes.ESIData.ESICharacter>>(json);
                     file.Close();
                 }
             }

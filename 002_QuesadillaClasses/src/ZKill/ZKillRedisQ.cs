@@ -89,7 +89,7 @@ namespace Quesadilla.Classes.ZKill
         private void DoWork(object sender, DoWorkEventArgs e)
         {
 
-            string URL = "https://redisq.zkillboard.com/listen.php?queueID=" + ZkillQueueId;
+            string URL = (Environment.GetEnvironmentVariable("ZKILL_REDISQ_URL") ?? "https://redisq.zkillboard.com/listen.php?queueID=") + ZkillQueueId;
 
             string jsonResult = string.Empty;
 

@@ -1,0 +1,8 @@
+namespace Quesadilla.Classes.Configuration
+{
+    public enum PopupLocationType
+    {
+        BottomLeft,
+        TopRight
+    }
+}

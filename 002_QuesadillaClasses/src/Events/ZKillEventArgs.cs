@@ -1,0 +1,15 @@
+using System;
+using Quesadilla.Classes.ZKill;
+
+namespace Quesadilla.Classes.Events
+{
+    public class ZKillEventArgs : EventArgs
+    {
+        public ZKillKill Kill { get; }
+
+        public ZKillEventArgs(ZKillKill kill)
+        {
+            Kill = kill;
+        }
+    }
+}

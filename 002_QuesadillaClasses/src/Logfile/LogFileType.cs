@@ -1,0 +1,9 @@
+namespace Quesadilla.Classes.Logfile
+{
+    public enum LogFileType
+    {
+        Local,
+        Game,
+        ChatIntel
+    }
+}
