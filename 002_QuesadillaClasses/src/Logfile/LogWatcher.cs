@@ -37,6 +37,7 @@ namespace Quesadilla.Classes.Logfile
         private readonly Regex _fileNameRegex;
         private readonly Dictionary<string, LogfileData> _files = new Dictionary<string, LogfileData>();
         private readonly Dictionary<string, string> _listeners = new Dictionary<string, string>();
+        private readonly HashSet<string> _factionAlerted = new HashSet<string>();
 
         /// <summary>
         /// The folder that holds the watched files: EVE's Chatlogs, or Gamelogs for the game logs.
@@ -292,11 +293,12 @@ namespace Quesadilla.Classes.Logfile
 
             AlertConfig factionConfig = AlertType(AlertConfigType.FactionSpawn);
             if (factionConfig == null || !FactionPrefixes.Any(o => entity.StartsWith(o))) return;
-            // At most one faction alert per character in CustomTriggerEverySeconds.
+            // A character's first faction alert always shows; after it, at most one in
+            // CustomTriggerEverySeconds.
             Character toon = Program.CharacterList.Find(o => o.CharacterName == character);
             if (toon != null)
             {
-                if ((DateTime.Now - toon.LastFactionAlert).TotalSeconds < factionConfig.CustomTriggerEverySeconds) return;
+                if (!_factionAlerted.Add(character) && (DateTime.Now - toon.LastFactionAlert).TotalSeconds < factionConfig.CustomTriggerEverySeconds) return;
                 toon.LastFactionAlert = DateTime.Now;
             }
             RaiseAlert(factionConfig, new AlertQueueItem() { Entry = entry, isFaction = true, Context = entity }, character, "");
