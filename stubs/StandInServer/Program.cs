@@ -15,7 +15,7 @@ namespace StandInServer
 {
     public static class Program
     {
-        static void Main(string[] args)
+        public static void Main(string[] args)
         {
             string folder = AppDomain.CurrentDomain.BaseDirectory;
             var characters = JsonConvert.DeserializeObject<Dictionary<int, string>>(File.ReadAllText(args.Length > 1 ? args[1] : Path.Combine(folder, "characters.json")));
