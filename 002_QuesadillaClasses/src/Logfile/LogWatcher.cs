@@ -31,7 +31,6 @@ namespace Quesadilla.Classes.Logfile
         private static readonly Regex DecloakRegex = new Regex(@"^\(notify\) Your cloak deactivates due to proximity to (.+?)\.?$");
         private static readonly string[] FactionPrefixes = { "Dread Guristas", "Shadow Serpentis", "True Sansha", "Dark Blood", "Domination" };
 
-        private readonly string _logfile;
         private readonly LogFileType _logType;
         private readonly string _friendlyName;
         private readonly Regex _fileNameRegex;
@@ -46,7 +45,6 @@ namespace Quesadilla.Classes.Logfile
 
         public LogWatcher(string logfile, LogFileType logType, string friendlyName)
         {
-            _logfile = logfile;
             _logType = logType;
             _friendlyName = friendlyName;
             LogFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "EVE", "logs", logType == LogFileType.Game ? "Gamelogs" : "Chatlogs");
@@ -175,8 +173,8 @@ namespace Quesadilla.Classes.Logfile
             }
 
             Match localChange = LocalChangeRegex.Match(entry.LineContent);
-            Character character = Program.CharacterList.Find(o => o.CharacterName == listener);
-            if (reporter == "EVE System" && localChange.Success && character != null)
+            Character character = reporter == "EVE System" && localChange.Success ? Program.CharacterList.Find(o => o.CharacterName == listener) : null;
+            if (character != null)
             {
                 character.Location = localChange.Groups[1].Value;
                 character.LocationId = Program.Universe.Names.TryGetValue(character.Location, out int systemId) ? systemId : 0;
@@ -199,9 +197,10 @@ namespace Quesadilla.Classes.Logfile
                 }
                 if (alertConfig.AlertType != AlertConfigType.Range) continue;
 
+                List<(int, string)> origins = RangeOrigins(alertConfig);
                 foreach (SolarSystem system in namedSystems)
                 {
-                    foreach ((int systemId, string characterName) in RangeOrigins(alertConfig))
+                    foreach ((int systemId, string characterName) in origins)
                     {
                         PathInfo path = Program.Universe.FindAndCachePath(systemId, system.Id);
                         if (path != null && path.TotalJumps <= config.IgnoreAsTooManyJumps && alertConfig.JumpsInRange(path.TotalJumps))

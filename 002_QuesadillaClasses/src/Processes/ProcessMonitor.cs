@@ -35,9 +35,9 @@ namespace Quesadilla.Classes.Processes
             }
             EveProcesses = found;
 
-            foreach (ProcessInfo eveProcess in found)
+            List<string> characterNames = found.Select(o => o.Title.Substring(EVE_TITLE_PREFIX.Length).Trim()).ToList();
+            foreach (string characterName in characterNames)
             {
-                string characterName = eveProcess.Title.Substring(EVE_TITLE_PREFIX.Length).Trim();
                 if (!Program.CharacterList.Any(o => o.CharacterName == characterName))
                 {
                     Program.AddNewCharacter(characterName);
@@ -45,7 +45,7 @@ namespace Quesadilla.Classes.Processes
             }
             foreach (Character character in Program.CharacterList)
             {
-                character.IsClientActive = found.Any(o => o.Title.Substring(EVE_TITLE_PREFIX.Length).Trim() == character.CharacterName);
+                character.IsClientActive = characterNames.Contains(character.CharacterName);
             }
         }
     }
