@@ -116,16 +116,18 @@ namespace Tests
         public void GameLogLinesBecomeIskMiningCombatAndAlerts()
         {
             Reset();
-            Program.CharacterList.Add(new Character() { CharacterName = "Alpha Pilot" });
+            Character alpha = new Character() { CharacterName = "Alpha Pilot" };
+            Program.CharacterList.Add(alpha);
             string folder = TempFolder();
             LogWatcher watcher = Watch(folder, LogFileType.Game);
+            string faction = "(combat) <b>95</b> <font size=10>to</font> <b>Dread Guristas Despoiler</b> - Light Missile - Hits";
             string file = Path.Combine(folder, "20261213_100000_90000001.txt");
             Append(file, Encoding.UTF8, "------\r\n  Gamelog\r\n  Listener: Alpha Pilot\r\n------\r\n",
                 "(bounty) <font size=12><b><color=0xff00aa00>46,875 ISK</b> added to next bounty payout",
                 "(mining) You mined <color=#ff8dc169>1,200</color> units of <color=#ffffffff><font size=12>Veldspar</font>",
                 "(mining) Additional <color=#ff8dc169>150</color> units depleted from asteroid as residue",
                 "(combat) <color=0xff00ffff><b>245</b> <color=0x77ffffff><font size=10>from</font> <b>Dread Guristas Irregular</b><font size=10> - Heavy Missile - Hits",
-                "(combat) <b>95</b> <font size=10>to</font> <b>Dread Guristas Despoiler</b> - Light Missile - Hits",
+                faction,
                 "(combat) <b>120 GJ</b> energy neutralized by <b>Neut Pilot</b> - Medium Energy Neutralizer II",
                 "(combat) <b>300</b> remote armor repaired to <b>Friend Pilot</b> - Large Remote Armor Repairer II",
                 "(notify) Your cloak deactivates due to proximity to a nearby Rifter.",
@@ -137,10 +139,15 @@ namespace Tests
             Assert.Equal(new[] { "Veldspar:1200:0", "Veldspar:0:150" }, Program.Mining["Alpha Pilot"].Select(o => $"{o.MiningItem}:{o.MiningAmount}:{o.WastageAmount}"));
             Assert.Equal(new[] { "Dread Guristas Irregular:True:245:0:0", "Dread Guristas Despoiler:False:95:0:0", "Neut Pilot:True:0:120:0", "Friend Pilot:False:0:0:300" },
                 Program.Combat["Alpha Pilot"].Select(o => $"{o.Entity}:{o.Received}:{o.DamageAmount}:{o.NeutAmount}:{o.ArmorAmount}"));
-            // The second faction ship comes within CustomTriggerEverySeconds, so it raises no alert.
-            Assert.Equal(new[] { "Spawn Dread Guristas Irregular", "Decloak by a nearby Rifter", "Alpha Pilot cargo full", "Alpha Pilot rock depleated" },
-                Program.NewAlerts.Select(o => o.AlertText));
-            Assert.True(Program.NewAlerts.First().isFaction && Program.NewAlerts.ElementAt(1).isDecloak && Program.NewAlerts.Last().isMiningOver);
+            // A character found less than CustomTriggerEverySeconds ago counts as just alerted.
+            Assert.Equal(new[] { "Decloak by a nearby Rifter", "Alpha Pilot cargo full", "Alpha Pilot rock depleated" }, Program.NewAlerts.Select(o => o.AlertText));
+            Assert.True(Program.NewAlerts.First().isDecloak && Program.NewAlerts.Last().isMiningOver);
+
+            // Once that time has passed one faction line alerts, and the next one at once does not.
+            alpha.LastFactionAlert = DateTime.Now.AddHours(-1);
+            Append(file, Encoding.UTF8, faction, faction);
+            watcher.Tick();
+            Assert.Equal("Spawn Dread Guristas Despoiler", Program.NewAlerts.Skip(3).Single().AlertText);
         }
     }
 }

@@ -36,7 +36,6 @@ namespace Quesadilla.Classes.Logfile
         private readonly Regex _fileNameRegex;
         private readonly Dictionary<string, LogfileData> _files = new Dictionary<string, LogfileData>();
         private readonly Dictionary<string, string> _listeners = new Dictionary<string, string>();
-        private readonly HashSet<string> _factionAlerted = new HashSet<string>();
 
         /// <summary>
         /// The folder that holds the watched files: EVE's Chatlogs, or Gamelogs for the game logs.
@@ -292,12 +291,12 @@ namespace Quesadilla.Classes.Logfile
 
             AlertConfig factionConfig = AlertType(AlertConfigType.FactionSpawn);
             if (factionConfig == null || !FactionPrefixes.Any(o => entity.StartsWith(o))) return;
-            // A character's first faction alert always shows; after it, at most one in
-            // CustomTriggerEverySeconds.
+            // At most one faction alert per character in CustomTriggerEverySeconds, counted from the
+            // character's creation or its last faction alert.
             Character toon = Program.CharacterList.Find(o => o.CharacterName == character);
             if (toon != null)
             {
-                if (!_factionAlerted.Add(character) && (DateTime.Now - toon.LastFactionAlert).TotalSeconds < factionConfig.CustomTriggerEverySeconds) return;
+                if ((DateTime.Now - toon.LastFactionAlert).TotalSeconds < factionConfig.CustomTriggerEverySeconds) return;
                 toon.LastFactionAlert = DateTime.Now;
             }
             RaiseAlert(factionConfig, new AlertQueueItem() { Entry = entry, isFaction = true, Context = entity }, character, "");
