@@ -58,19 +58,15 @@ namespace Tests
             string killmails = Path.GetTempFileName();
             File.WriteAllText(killmails, killmailsJson);
             int port = FreePort();
-            new Thread(() => StandInServer.Program.Main(new[] { port.ToString(), Path.Combine(Folder, "characters.json"), killmails })) { IsBackground = true }.Start();
-            for (int i = 0; i < 50; i++)
+            Thread server = new Thread(() => StandInServer.Program.Main(new[] { port.ToString(), Path.Combine(Folder, "characters.json"), killmails })) { IsBackground = true };
+            server.Start();
+            // Mono's HttpListener accepts before its Start() has finished setting up, and a connection
+            // in that gap crashes the process: connect only once the server waits for its first request.
+            for (int i = 0; i < 100 && (server.ThreadState & ThreadState.WaitSleepJoin) == 0; i++)
             {
-                try
-                {
-                    using (new TcpClient("localhost", port)) return port;
-                }
-                catch (SocketException)
-                {
-                    Thread.Sleep(100);
-                }
+                Thread.Sleep(50);
             }
-            throw new InvalidOperationException("stand-in server did not start");
+            using (new TcpClient("localhost", port)) return port;
         }
 
         public static int FreePort()
