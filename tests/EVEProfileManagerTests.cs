@@ -31,6 +31,9 @@ namespace Tests
             Assert.EndsWith("c_tq_tranquility", profilePath);
             Assert.Equal(new[] { "Alt", "Default" }, profiles.Items.Cast<string>().OrderBy(o => o));
             Assert.Equal(new[] { "Alpha Pilot", "Bravo Pilot" }, FileHandling.FindCharacters(profilePath, "Default").Select(o => o.Name).OrderBy(o => o));
+            // A character the server can't name, as when offline, is listed by its id.
+            File.WriteAllText(Path.Combine(profilePath, "settings_Alt", "core_char_90000009.dat"), "unknown");
+            Assert.Equal(new[] { "90000009", "Alpha Pilot" }, FileHandling.FindCharacters(profilePath, "Alt").Select(o => o.Name).OrderBy(o => o));
             Assert.Equal("Copied !", FileHandling.CopyToon(profilePath, "Default", "Alt", 90000001, 90000001));
             Assert.Equal("default one", File.ReadAllText(Path.Combine(profilePath, "settings_Alt", "core_char_90000001.dat")));
         }

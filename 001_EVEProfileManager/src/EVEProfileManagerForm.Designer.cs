@@ -89,7 +89,6 @@ namespace EVEProfileManager {
             this.cmbSourceToon.Margin = new System.Windows.Forms.Padding(2);
             this.cmbSourceToon.Name = "cmbSourceToon";
             this.cmbSourceToon.Size = new System.Drawing.Size(264, 23);
-            this.cmbSourceToon.Sorted = true;
             this.cmbSourceToon.TabIndex = 5;
             // 
             // cmbDestinationToon
@@ -101,7 +100,6 @@ namespace EVEProfileManager {
             this.cmbDestinationToon.Margin = new System.Windows.Forms.Padding(2);
             this.cmbDestinationToon.Name = "cmbDestinationToon";
             this.cmbDestinationToon.Size = new System.Drawing.Size(264, 23);
-            this.cmbDestinationToon.Sorted = true;
             this.cmbDestinationToon.TabIndex = 6;
             // 
             // btnCopyToon

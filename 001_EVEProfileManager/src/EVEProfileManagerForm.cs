@@ -30,9 +30,9 @@ namespace EVEProfileManager {
         }
 
         private void cmbSourceProfile_SelectedIndexChanged(object sender, EventArgs e) {
-            // Replacing the data source makes the list show the new profile's characters, listed
-            // by name and identified by character id.
-            cmbSourceToon.DataSource = FindCharacters(RootProfilePath, cmbSourceProfile.Text);
+            // Replacing the data source makes the list show the new profile's characters, sorted
+            // and listed by name and identified by character id; a data-bound list can't sort itself.
+            cmbSourceToon.DataSource = FindCharacters(RootProfilePath, cmbSourceProfile.Text).OrderBy(o => o.Name).ToList();
             cmbSourceToon.DisplayMember = "Name";
             cmbSourceToon.ValueMember = "Id";
 		}
@@ -42,7 +42,7 @@ namespace EVEProfileManager {
         }
 
         private void cmbDestinationProfile_SelectedIndexChanged(object sender, EventArgs e) {
-            cmbDestinationToon.DataSource = FindCharacters(RootProfilePath, cmbDestinationProfile.Text);
+            cmbDestinationToon.DataSource = FindCharacters(RootProfilePath, cmbDestinationProfile.Text).OrderBy(o => o.Name).ToList();
             cmbDestinationToon.DisplayMember = "Name";
             cmbDestinationToon.ValueMember = "Id";
         }

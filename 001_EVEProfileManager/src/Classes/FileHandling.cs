@@ -41,9 +41,14 @@ namespace EVEProfileManager.Classes {
                     int characterId = -1;
                     if (int.TryParse(idStr, out characterId)) {
                         // Blocks until the server answers for each character, so a profile with
-                        // many characters loads slowly and a failed call throws.
-                        ESIModelDTO<EVEStandard.Models.CharacterInfo> chServer = Task.Run(async () => {  return await Program.esiClient.Character.GetCharacterPublicInfoV5Async(characterId); }).Result;
-                        toons.Add(new ToonInfo() { Name=chServer!.Model.Name, Id=characterId});
+                        // many characters loads slowly; after a failed call, for example offline, the
+                        // character is listed by its id.
+                        ESIModelDTO<EVEStandard.Models.CharacterInfo>? chServer = null;
+                        try {
+                            chServer = Task.Run(async () => {  return await Program.esiClient.Character.GetCharacterPublicInfoV5Async(characterId); }).Result;
+                        } catch (AggregateException) {
+                        }
+                        toons.Add(new ToonInfo() { Name=chServer?.Model.Name ?? idStr, Id=characterId});
                     }
                 }
             }
