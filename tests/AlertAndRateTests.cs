@@ -63,8 +63,8 @@ namespace Tests
             Program.Mining["Alpha Pilot"] = new List<MiningLine>() { new MiningLine() { TimeAdded = DateTime.Now, MiningItem = "Veldspar", MiningAmount = 1000, WastageAmount = 100 } };
             Program.Mining["Bravo Pilot"] = new List<MiningLine>() { new MiningLine() { TimeAdded = DateTime.Now, MiningItem = "Veldspar", MiningAmount = 500 }, new MiningLine() { TimeAdded = DateTime.Now, MiningItem = "Scordite", MiningAmount = 20 } };
 
-            Assert.Equal(1484.ToString("0,000 ISK"), Program.GetIskLastHour(""));
-            Assert.Equal(250.ToString("0,000 ISK"), Program.GetIskLastHour("Bravo Pilot"));
+            Assert.Equal(1484.ToString("#,##0 ISK"), Program.GetIskLastHour(""));
+            Assert.Equal("250 ISK", Program.GetIskLastHour("Bravo Pilot"));
             Assert.Equal("", Program.GetIskLastHour("Nobody"));
             Assert.Equal(1520.ToString("N0") + " - 100 ", Program.GetMiningLastHour(""));
             List<MiningDetails> summary = Program.GetMiningLastHourDetail("", true)["Summary"];

@@ -67,6 +67,19 @@ namespace Tests
             Assert.Contains("ZKILL", extraInformation);
             Assert.Equal(new[] { "1DQ1-A", "3-DMQT", "8QT-H4", "K7D-II", "NOL-M9", "T5ZI-S" }, systems.Select(o => o.solarSystem.Name).OrderBy(o => o));
             Assert.True(systems.All(o => o.X >= 0 && o.X < 300 && o.Y >= 0 && o.Y < 200));
+
+            // A route short enough that the map is drawn unscaled still gets its incursion cloud
+            // and kill ring at their fallback sizes.
+            path = Program.Universe.FindAndCachePath(SystemId("K7D-II"), SystemId("8QT-H4"));
+            Program.Universe.SolarSystems[SystemId("8QT-H4")].Incursion = true;
+            Program.Universe.SolarSystems[SystemId("8QT-H4")].Kills = Program.Universe.SolarSystems[SystemId("1DQ1-A")].Kills;
+            Bitmap map = (Bitmap)ImageGenerator.ClipMiniMap(new Bitmap(300, 300), path, 0, 100, false, ref extraInformation, ref systems, false, false, Color.Blue,
+                Color.Gray, Color.DimGray, Color.Red, Color.White, Color.Pink, Color.Red, Color.Green, Color.Yellow, Color.Magenta, Color.Orange, Color.Aqua, Color.DarkGreen, Color.Cyan,
+                null, null, null);
+            MinimapSystem to = systems.Single(o => o.toSystem);
+            Assert.Equal(Color.DarkGreen.ToArgb(), map.GetPixel(to.X, to.Y + 40).ToArgb());
+            Assert.NotEqual(Color.DarkGreen.ToArgb(), map.GetPixel(to.X, to.Y + 80).ToArgb());
+            Assert.Equal(Color.Magenta.ToArgb(), map.GetPixel(to.X, to.Y + 12).ToArgb());
         }
     }
 }

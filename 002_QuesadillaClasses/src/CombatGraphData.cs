@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -22,37 +23,37 @@ namespace Quesadilla.Classes
         {
 
             StringBuilder sb = new StringBuilder();
-            // Values are appended with the current culture's number format, so a culture using a
-            // comma as decimal separator produces extra columns.
-            sb.Append(DamageReceived);
+            // Values are written in the invariant number format, so a culture using a comma as
+            // decimal separator can't split a value into extra columns.
+            sb.Append(DamageReceived.ToString(CultureInfo.InvariantCulture));
             sb.Append(",");
-            sb.Append(DamageGiven);
+            sb.Append(DamageGiven.ToString(CultureInfo.InvariantCulture));
             sb.Append(",");
-            sb.Append(NeutsReceived);
-            sb.Append(",");
-
-            sb.Append(NeutsGiven);
+            sb.Append(NeutsReceived.ToString(CultureInfo.InvariantCulture));
             sb.Append(",");
 
-            sb.Append(ShieldReceived);
+            sb.Append(NeutsGiven.ToString(CultureInfo.InvariantCulture));
             sb.Append(",");
 
-            sb.Append(ShieldGiven);
+            sb.Append(ShieldReceived.ToString(CultureInfo.InvariantCulture));
             sb.Append(",");
 
-            sb.Append(ArmorReceived);
+            sb.Append(ShieldGiven.ToString(CultureInfo.InvariantCulture));
             sb.Append(",");
 
-            sb.Append(ArmorGiven);
-            sb.Append(",");
-            sb.Append(HullReceived);
+            sb.Append(ArmorReceived.ToString(CultureInfo.InvariantCulture));
             sb.Append(",");
 
-            sb.Append(HullGiven);
+            sb.Append(ArmorGiven.ToString(CultureInfo.InvariantCulture));
             sb.Append(",");
-            sb.Append(CapReceived);
+            sb.Append(HullReceived.ToString(CultureInfo.InvariantCulture));
             sb.Append(",");
-            sb.Append(CapGiven);
+
+            sb.Append(HullGiven.ToString(CultureInfo.InvariantCulture));
+            sb.Append(",");
+            sb.Append(CapReceived.ToString(CultureInfo.InvariantCulture));
+            sb.Append(",");
+            sb.Append(CapGiven.ToString(CultureInfo.InvariantCulture));
             // Every field, the last included, is followed by a comma, so the row ends with a
             // trailing separator and splits into thirteen parts rather than twelve.
             sb.Append(",");

@@ -99,15 +99,14 @@ namespace Quesadilla.Classes
                     TriggerText = AlertConfig.TriggerText
                 });
             }
-            // The LogfileConfig entries are added as they are, not rebuilt like the alerts.
+            // The LogfileConfig and CSSData entries are rebuilt like the alerts.
             foreach (var LogfileConfig in Logfiles)
             {
-                c.Logfiles.Add(LogfileConfig);
+                c.Logfiles.Add(new LogfileConfig() { Enabled = LogfileConfig.Enabled, FriendlyName = LogfileConfig.FriendlyName, Logfile = LogfileConfig.Logfile, LogType = LogfileConfig.LogType });
             }
-            // The CSSData entries are also added as they are, not rebuilt.
             foreach (var CSSData in CSSData)
             {
-                c.CSSData.Add(CSSData);
+                c.CSSData.Add(new CSSData() { Name = CSSData.Name, FriendlyName = CSSData.FriendlyName, CSS = CSSData.CSS });
             }
 
             // Repeats the assignment made in the initialiser; the result is the same point.

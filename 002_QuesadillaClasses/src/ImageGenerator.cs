@@ -43,13 +43,14 @@ namespace Quesadilla.Classes
             }
 
             using (Font aFont = new Font("Verdana", textSize, FontStyle.Regular))
+            using (Brush brush = new SolidBrush(c))
             {
                 g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
                 var idealTextSizeF = g.MeasureString(text, aFont);
 
                 // The text is centred horizontally on X and placed just under the system circle.
                 g.DrawString(text, aFont,
-                    new SolidBrush(c),
+                    brush,
                     X - idealTextSizeF.Width / 2,
                     Y + CIRCLE_RADIUS + TEXT_OFFSET);
             }
@@ -244,8 +245,8 @@ namespace Quesadilla.Classes
                 minY = 0;
 
                 // With a zero or negative multiplier the coordinates stay unscaled, and the later
-                // size divisions by MAP_MULTIPLIER give infinity, which the IsInfinity checks fall
-                // back from.
+                // size divisions by MAP_MULTIPLIER give infinity, or NaN for a first ring's zero gap,
+                // which the IsInfinity and IsNaN checks fall back from.
                 if (MAP_MULTIPLIER > 0)
                 {
 
@@ -304,9 +305,13 @@ namespace Quesadilla.Classes
                 {
                     Point realPoint = new Point(realImagePointCentre.X + incursionSystem.X, realImagePointCentre.Y + incursionSystem.Y);
 
-                    Brush brush = new SolidBrush(Color.FromArgb(255, IncursionColour));
+                    using Brush brush = new SolidBrush(Color.FromArgb(255, IncursionColour));
 
                     float cloudSize = INCURSION_CLOUD_SIZE / (float)MAP_MULTIPLIER;
+                    if (float.IsInfinity(cloudSize))
+                    {
+                        cloudSize = INCURSION_CLOUD_SIZE;
+                    }
 
                     graph.FillEllipse(brush, realPoint.X - cloudSize, realPoint.Y - cloudSize, cloudSize * 2, cloudSize * 2);
                 }
@@ -318,7 +323,7 @@ namespace Quesadilla.Classes
                 {
                     Point realPointA = new Point(realImagePointCentre.X + mapLine.P1.X, realImagePointCentre.Y + mapLine.P1.Y);
                     Point realPointB = new Point(realImagePointCentre.X + mapLine.P2.X, realImagePointCentre.Y + mapLine.P2.Y);
-                    Pen blackPen = new Pen(mapLine.route ? LineColourRoute : (originSolarSystem.RegionName == mapLine.ToSystem.RegionName ? LineColourNormal : LineColourOutOfRegion), 1);
+                    using Pen blackPen = new Pen(mapLine.route ? LineColourRoute : (originSolarSystem.RegionName == mapLine.ToSystem.RegionName ? LineColourNormal : LineColourOutOfRegion), 1);
                     graph.DrawLine(blackPen, realPointA, realPointB);
                 }
 
@@ -351,7 +356,7 @@ namespace Quesadilla.Classes
                     {
                         thisColour = SystemColourTo;
                     }
-                    Brush brush = new SolidBrush(thisColour);
+                    using Brush brush = new SolidBrush(thisColour);
                     graph.FillEllipse(brush, realPoint.X - sysCircleSize, realPoint.Y - sysCircleSize, sysCircleSize * 2, sysCircleSize * 2);
 
                     if (currentSystem.solarSystem.IceField)
@@ -361,14 +366,14 @@ namespace Quesadilla.Classes
 
                     if (currentSystem.solarSystem.Kills != null && currentSystem.solarSystem.Kills.Count() > 0)
                     {
-                        Pen bluePen = new Pen(ZKillColour, 2);
+                        using Pen bluePen = new Pen(ZKillColour, 2);
                         offset++;
 
                         // Only the gap term is divided by the scale, so the first ring always has
                         // the initial gap of 3 when the scale is finite. Example: offset 1, scale
                         // 2 gives 3 + 7/2 = 6.5.
                         float killCircleSize = CIRCLE_INITIAL_GAP + (CIRCLE_INCREASE_GAP * offset) / (float)MAP_MULTIPLIER;
-                        if (killCircleSize < MINIMUM_CIRCLE_SIZE || float.IsInfinity(killCircleSize))
+                        if (killCircleSize < MINIMUM_CIRCLE_SIZE || float.IsInfinity(killCircleSize) || float.IsNaN(killCircleSize))
                         {
                             // Each ring kind uses its own fallback size here: 9 for kills, the
                             // system circle size for intel and the minimum size for alts.
@@ -402,11 +407,11 @@ namespace Quesadilla.Classes
                         // alerts are left out.
                         if (currentSystem.solarSystem.Alerts.Where(o => o.isFaction == false && o.isDecloak == false && o.Kill == null).Count() > 0)
                         {
-                            Pen pen = new Pen(IntelColour, 2);
+                            using Pen pen = new Pen(IntelColour, 2);
                             offset++;
 
                             float circleSize = CIRCLE_INITIAL_GAP + (CIRCLE_INCREASE_GAP * offset) / (float)MAP_MULTIPLIER;
-                            if (circleSize < MINIMUM_CIRCLE_SIZE || float.IsInfinity(circleSize))
+                            if (circleSize < MINIMUM_CIRCLE_SIZE || float.IsInfinity(circleSize) || float.IsNaN(circleSize))
                             {
                                 circleSize = SYSTEM_CIRCLE_SIZE;
                             }
@@ -434,11 +439,11 @@ namespace Quesadilla.Classes
                     // located.
                     if (Program.CharacterList.Where(o => o.IsClientActive && !o.IsCurrentlActiveClient && o.LocationId == currentSystem.solarSystem.Id).Count() > 0)
                     {
-                        Pen pen = new Pen(AltColour, 2);
+                        using Pen pen = new Pen(AltColour, 2);
                         offset++;
 
                         float circleSize = CIRCLE_INITIAL_GAP + (CIRCLE_INCREASE_GAP * offset) / (float)MAP_MULTIPLIER;
-                        if (circleSize < MINIMUM_CIRCLE_SIZE || float.IsInfinity(circleSize))
+                        if (circleSize < MINIMUM_CIRCLE_SIZE || float.IsInfinity(circleSize) || float.IsNaN(circleSize))
                         {
                             circleSize = MINIMUM_CIRCLE_SIZE;
                         }
@@ -534,7 +539,7 @@ namespace Quesadilla.Classes
                 // drawn inside r2 then leaves only the border visible.
                 if (circleWidth > 0)
                 {
-                    GraphicsPath path = new GraphicsPath();
+                    using GraphicsPath path = new GraphicsPath();
                     path.AddEllipse(r);
                     g.SetClip(path);
                     using (Brush brush = new SolidBrush(circleColour))
@@ -547,7 +552,7 @@ namespace Quesadilla.Classes
                     }
                 }
 
-                GraphicsPath path2 = new GraphicsPath();
+                using GraphicsPath path2 = new GraphicsPath();
                 path2.AddEllipse(r2);
                 g.SetClip(path2);
 
@@ -560,7 +565,7 @@ namespace Quesadilla.Classes
                 // is right-aligned and not trimmed.
                 using (Font aFont = new Font("Arial", BAR_HEIGHT - 20, FontStyle.Bold))
                 {
-                    StringFormat aStringFormat = new StringFormat()
+                    using StringFormat aStringFormat = new StringFormat()
                     {
                         Alignment = StringAlignment.Far,
                         LineAlignment = StringAlignment.Center,
@@ -569,12 +574,14 @@ namespace Quesadilla.Classes
 
                     if (showBar)
                     {
-                        g.FillRectangle(new SolidBrush(barColor), 0, srcImage.Height - BAR_HEIGHT, srcImage.Width, BAR_HEIGHT);
+                        using Brush barBrush = new SolidBrush(barColor);
+                        g.FillRectangle(barBrush, 0, srcImage.Height - BAR_HEIGHT, srcImage.Width, BAR_HEIGHT);
                     }
 
+                    using Brush iskBrush = new SolidBrush(iskColour);
                     g.DrawString(isk,
                         aFont,
-                         new SolidBrush(iskColour),
+                         iskBrush,
                             new RectangleF(0, srcImage.Height - BAR_HEIGHT, srcImage.Width, BAR_HEIGHT),
                             aStringFormat);
                 }

@@ -315,9 +315,8 @@ namespace Quesadilla
                         matchingEvents.First().AlertText = alert.AlertText;
                         matchingEvents.First().Entry = alert.Entry;
                         matchingEvents.First().Context = alert.Context;
-                        // RouteText is copied from the incoming alert, which was not built on this
-                        // path. The route shown may lag behind the new Path.
-                        matchingEvents.First().RouteText = alert.RouteText;
+                        // RouteText is built again for the new Path.
+                        matchingEvents.First().RouteText = Universe.PathToString(alert.Path);
                         matchingEvents.First().SoundFile = alert.SoundFile;
                         matchingEvents.First().ShowAlert = alert.ShowAlert;
                     }                    
@@ -387,10 +386,9 @@ namespace Quesadilla
             // the field.
             if (total > 0)
             {
-                // The fixed "0,000" pattern pads small sums. 250 becomes "0,250 ISK" and 1234567.9
-                // becomes "1,234,568 ISK"; the truncate drops the fraction first, giving
-                // 1,234,567.
-                result = Math.Truncate(total).ToString("0,000 ISK");
+                // Digits are grouped and small sums are not padded: 250 becomes "250 ISK" and
+                // 1234567.9 becomes "1,234,567 ISK", as the truncate drops the fraction first.
+                result = Math.Truncate(total).ToString("#,##0 ISK");
             }
 
             return result;

@@ -69,7 +69,7 @@ namespace Quesadilla.Classes.SolarSystems
 
         public void ReadItemTypes(string jsonFile)
         {
-            string json = new StreamReader(jsonFile).ReadToEnd();
+            string json = File.ReadAllText(jsonFile);
             this.ItemTypes = JsonConvert.DeserializeObject<Dictionary<int, ItemType>>(json);
         }
 
@@ -81,8 +81,8 @@ namespace Quesadilla.Classes.SolarSystems
                 {
                     StreamReader file = new StreamReader(jsonFile);
                     string json = file.ReadToEnd();
-                    this.ESICharacters = JsonConvert.DeserializeObject<Dictionary<int, global::Quesadilla.Classes.ESIData.ESICharacter>>(json);
                     file.Close();
+                    this.ESICharacters = JsonConvert.DeserializeObject<Dictionary<int, global::Quesadilla.Classes.ESIData.ESICharacter>>(json);
                 }
             }
             catch (Exception)

@@ -84,6 +84,11 @@ namespace Quesadilla.Classes.ZKill
 
         private void RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            // A kill that could not be read or handled in DoWork ends up here.
+            if (e.Error != null)
+            {
+                log.Error(e.Error, "ZKill RedisQ kill could not be processed");
+            }
         }
 
         private void DoWork(object sender, DoWorkEventArgs e)
@@ -97,10 +102,10 @@ namespace Quesadilla.Classes.ZKill
 
             try
             {
-                HttpClient HTTP = new HttpClient();
+                using HttpClient HTTP = new HttpClient();
                 // Blocks the worker thread until the response arrives, which is acceptable because
                 // this runs on a BackgroundWorker rather than the UI thread.
-                HttpResponseMessage response = HTTP.GetAsync(URL).Result;
+                using HttpResponseMessage response = HTTP.GetAsync(URL).Result;
                 if (response.IsSuccessStatusCode)
                 {
                     jsonResult = response.Content.ReadAsStringAsync().Result;
@@ -151,8 +156,7 @@ namespace Quesadilla.Classes.ZKill
 
             if (this.ZKillEventHandler != null)
             {
-                // First throws if no attacker has FinalBlow set; the worker's error handling is
-                // then the only thing that catches it.
+                // First throws if no attacker has FinalBlow set; RunWorkerCompleted then logs it.
                 ZKillRedisQAttacker killer = kmdata.Package.Killmail.Attackers.Where(o => o.FinalBlow).First();
 
                 // Shortens the value for display: 850000 becomes "850k", 12345678 becomes "12m",
