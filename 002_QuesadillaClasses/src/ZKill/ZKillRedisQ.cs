@@ -19,7 +19,8 @@ namespace Quesadilla.Classes.ZKill
     /// </summary>
     public class ZKillRedisQ
     {
-        private Serilog.ILogger log = Serilog.Log.ForContext<ZKillRedisQ>();
+        // Taken at each use: the feed is built before Program configures the logger.
+        private Serilog.ILogger log => Serilog.Log.ForContext<ZKillRedisQ>();
 
         public event EventHandler<ZKillEventArgs> ZKillEventHandler;
 
