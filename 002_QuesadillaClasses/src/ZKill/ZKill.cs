@@ -47,7 +47,7 @@ namespace Quesadilla.Classes.ZKill
         }
 
 
-        private int ExpireZkillQueue(ConcurrentQueue<ZKillKill> zq)
+        private int ExpireZKillQueue(ConcurrentQueue<ZKillKill> zq)
         {
 
             int expiredCount = 0;
@@ -64,8 +64,7 @@ namespace Quesadilla.Classes.ZKill
                 if ((System.DateTime.Now - kill.TimeAdded).TotalSeconds > Program.MainConfiguration.ExpireZKillSeconds)
                 {
                     // Expire
-                    ZKillKill deleteKill = null;
-                    zq.TryDequeue(out deleteKill);
+                    zq.TryDequeue(out ZKillKill deleteKill);
                     // The same kill object must also leave its system's list; List.Remove uses
                     // Equals, which compares ZKillGUID.
                     Program.Universe.SolarSystems[(int)deleteKill.SolarSystemId].Kills.Remove(deleteKill);
@@ -84,7 +83,7 @@ namespace Quesadilla.Classes.ZKill
 
         public int ExpireZKillQueue()
         {
-            return ExpireZkillQueue(this.ZKillKills);
+            return ExpireZKillQueue(this.ZKillKills);
         }
 
 

@@ -30,7 +30,7 @@ namespace Quesadilla.Classes.ZKill
 
         private bool FeedRunning;
 
-        private System.Timers.Timer t;
+        private System.Timers.Timer PollTimer;
 
         /// <summary>
         /// The queue ID is made fresh for each instance, so each run of the program listens under
@@ -50,13 +50,13 @@ namespace Quesadilla.Classes.ZKill
 
             // Fires every second; Tick starts the worker only when it is idle and the feed is not
             // paused, so requests never overlap.
-            t = new System.Timers.Timer()
+            PollTimer = new System.Timers.Timer()
             {
                 Interval = 1000,
                 AutoReset = true,
                 Enabled = true
             };
-            t.Elapsed += Tick;
+            PollTimer.Elapsed += Tick;
         }
 
         private void Tick(object sender, EventArgs e)
