@@ -12,17 +12,13 @@ namespace Quesadilla.Classes.Queues
     public class AlertQueueItem : IEquatable<AlertQueueItem>
     {
         public PathInfo Path { get; set; }
-        public global::Quesadilla.Classes.Logfile.LogEntry Entry { get; set; }
-        public global::Quesadilla.Classes.ZKill.ZKillKill Kill { get; set; }
+        public LogEntry Entry { get; set; }
+        public ZKillKill Kill { get; set; }
         public string AlertText { get; set; }
         public string MenuText { get; set; }
         public string RouteText { get; set; }
         public string Context { get; set; }
         public string SoundFile { get; set; }
-        /// <summary>
-        /// Equality goes by AlertGUID alone, so two alerts with the same content but built
-        /// separately never compare equal.
-        /// </summary>
         public string FriendlyName { get; set; }
         public bool isFaction { get; set; }
         public bool isDecloak { get; set; }
@@ -35,6 +31,10 @@ namespace Quesadilla.Classes.Queues
             AlertGUID = System.Guid.NewGuid();
         }
 
+        /// <summary>
+        /// Equality goes by AlertGUID alone, so two alerts with the same content but built
+        /// separately never compare equal.
+        /// </summary>
         public bool Equals(AlertQueueItem other)
         {
             return AlertGUID.Equals(other.AlertGUID);

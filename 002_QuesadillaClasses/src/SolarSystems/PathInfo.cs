@@ -29,7 +29,7 @@ namespace Quesadilla.Classes.SolarSystems
         {
             get
             {
-                return string.Format($"{FromSystemId}:{ToSystemId}");
+                return $"{FromSystemId}:{ToSystemId}";
             }
         }
     }

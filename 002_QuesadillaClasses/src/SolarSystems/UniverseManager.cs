@@ -33,7 +33,7 @@ namespace Quesadilla.Classes.SolarSystems
 
         public Dictionary<int, ItemType> ItemTypes = new Dictionary<int, ItemType>();
 
-        public Dictionary<int, global::Quesadilla.Classes.ESIData.ESICharacter> ESICharacters = new Dictionary<int, global::Quesadilla.Classes.ESIData.ESICharacter>();
+        public Dictionary<int, ESICharacter> ESICharacters = new Dictionary<int, ESICharacter>();
 
         public DateTime DotlanDeltaRegions;
 
@@ -41,10 +41,10 @@ namespace Quesadilla.Classes.SolarSystems
 
         public Dictionary<string, DateTime> DotlanMapRegions = new Dictionary<string, DateTime>();
 
-        public UniverseManager(EVEStandardAPI esiClient, Serilog.ILogger Log)
+        public UniverseManager(EVEStandardAPI esiClient, Serilog.ILogger log)
         {
             _esiClient = esiClient;
-            _log = Log;
+            _log = log;
         }
 
         public void ReadSolarSystems(string jsonFile)
@@ -82,7 +82,7 @@ namespace Quesadilla.Classes.SolarSystems
                     StreamReader file = new StreamReader(jsonFile);
                     string json = file.ReadToEnd();
                     file.Close();
-                    this.ESICharacters = JsonConvert.DeserializeObject<Dictionary<int, global::Quesadilla.Classes.ESIData.ESICharacter>>(json);
+                    this.ESICharacters = JsonConvert.DeserializeObject<Dictionary<int, ESICharacter>>(json);
                 }
             }
             catch (Exception)
@@ -128,7 +128,7 @@ namespace Quesadilla.Classes.SolarSystems
             SolarSystem from = this.SolarSystems[fromSystemId];
             SolarSystem to = this.SolarSystems[toSystemId];
 
-            // 2, Search with A *
+            // 2. Search from the start system
             SolarSystemNode rfrom = new SolarSystemNode()
             {
                 Id = from.Id,
@@ -146,7 +146,7 @@ namespace Quesadilla.Classes.SolarSystems
             };
 
 
-            bool cont = false;
+            bool found = false;
 
             Dictionary<int, bool> explored = new Dictionary<int, bool>();
 
@@ -160,13 +160,13 @@ namespace Quesadilla.Classes.SolarSystems
             fringe.Enqueue(rfrom, 1);
             explored[rfrom.Id] = true;
 
-            while (!cont && fringe.Count > 0)
+            while (!found && fringe.Count > 0)
             {
                 SolarSystemNode n = fringe.Dequeue();
 
                 if (n.Id == toSystemId)
                 {
-                    cont = true;
+                    found = true;
                     pathFound = n.PathData;
                 } else
                 {
@@ -195,11 +195,11 @@ namespace Quesadilla.Classes.SolarSystems
                         newNode.PathData.PathSystems.Add(conn.ToSystemId);
 
                         // The target is accepted as soon as it is generated, before it is
-                        // dequeued; cont stops the outer loop, but the remaining neighbours of the
+                        // dequeued; found stops the outer loop, but the remaining neighbours of the
                         // current node are still looped over.
                         if (conn.ToSystemId == toSystemId)
                         {
-                            cont = true;
+                            found = true;
                             pathFound = newNode.PathData;
                         }
                         else
@@ -252,7 +252,7 @@ namespace Quesadilla.Classes.SolarSystems
             {
                 // Go get name
                 var ESIChar = _esiClient.Character.GetCharacterPublicInfoV5Async(characterId).Result;
-                this.ESICharacters.Add(characterId, new global::Quesadilla.Classes.ESIData.ESICharacter { CharacterId = characterId, CharacterName = ESIChar.Model.Name });
+                this.ESICharacters.Add(characterId, new ESICharacter { CharacterId = characterId, CharacterName = ESIChar.Model.Name });
                 return ESIChar.Model.Name;
                 
             }
