@@ -88,12 +88,12 @@ namespace Quesadilla.Classes
 
                 if (Border)
                 {
-                    /// Border
+                    // Border
                     using (Brush brush = new SolidBrush(BorderColor))
                     {
                         graph.FillRectangle(brush, TRANSPARENT_BORDER_WIDTH, TRANSPARENT_BORDER_WIDTH, destImage.Width - TRANSPARENT_BORDER_WIDTH * 2, destImage.Height - TRANSPARENT_BORDER_WIDTH * 2);
                     }
-                    /// Border background color of the map
+                    // Border background color of the map
                     using (Brush brush = new SolidBrush(Color.FromKnownColor(KnownColor.PaleGoldenrod)))
                     {
                         graph.FillRectangle(brush,
@@ -105,7 +105,7 @@ namespace Quesadilla.Classes
                 }
                 else
                 {
-                    /// Border background color of the map
+                    // Border background color of the map
                     using (Brush brush = new SolidBrush(Color.FromKnownColor(KnownColor.PaleGoldenrod)))
                     {
                         graph.FillRectangle(brush,
@@ -225,14 +225,14 @@ namespace Quesadilla.Classes
 
                 }
 
-                int maximumLength = Math.Max(maxX - minX, maxY - minY); ;
+                int maximumLength = Math.Max(maxX - minX, maxY - minY);
                 int imageSize = Math.Min(srcImage.Width, srcImage.Height) - TRANSPARENT_BORDER_WIDTH - BORDER_WIDTH - 8;
 
                 // The divisor is rounded to a whole number, so when the spread is less than about
                 // half of 0.8 of the image it becomes 0 and the scaling block below is skipped,
                 // drawing in raw units. Example: spread 2000, image 200 gives 2000/160 = 12.5,
                 // which rounds to 12 (banker's rounding).
-                MAP_MULTIPLIER = (int)Math.Round((maximumLength) / (imageSize * (rawXY ? 0.8 : 0.8)));
+                MAP_MULTIPLIER = (int)Math.Round((maximumLength) / (imageSize * 0.8));
                 // mapScale is a percentage, so 100 keeps the fitted scale and 50 halves the
                 // divisor, doubling the drawn spread.
                 MAP_MULTIPLIER *= mapScale / 100D;
@@ -323,8 +323,8 @@ namespace Quesadilla.Classes
                 {
                     Point realPointA = new Point(realImagePointCentre.X + mapLine.P1.X, realImagePointCentre.Y + mapLine.P1.Y);
                     Point realPointB = new Point(realImagePointCentre.X + mapLine.P2.X, realImagePointCentre.Y + mapLine.P2.Y);
-                    using Pen blackPen = new Pen(mapLine.route ? LineColourRoute : (originSolarSystem.RegionName == mapLine.ToSystem.RegionName ? LineColourNormal : LineColourOutOfRegion), 1);
-                    graph.DrawLine(blackPen, realPointA, realPointB);
+                    using Pen linePen = new Pen(mapLine.route ? LineColourRoute : (originSolarSystem.RegionName == mapLine.ToSystem.RegionName ? LineColourNormal : LineColourOutOfRegion), 1);
+                    graph.DrawLine(linePen, realPointA, realPointB);
                 }
 
                 // Systems are painted after links and incursion clouds so their dots lie on top of
@@ -366,7 +366,7 @@ namespace Quesadilla.Classes
 
                     if (currentSystem.solarSystem.Kills != null && currentSystem.solarSystem.Kills.Count() > 0)
                     {
-                        using Pen bluePen = new Pen(ZKillColour, 2);
+                        using Pen killPen = new Pen(ZKillColour, 2);
                         offset++;
 
                         // Only the gap term is divided by the scale, so the first ring always has
@@ -381,17 +381,17 @@ namespace Quesadilla.Classes
                         }
                         if (animationCycleKills == null)
                         {
-                            graph.DrawEllipse(bluePen, realPoint.X - (sysCircleSize + killCircleSize), realPoint.Y - (sysCircleSize + killCircleSize), (sysCircleSize + killCircleSize) * 2, (sysCircleSize + killCircleSize) * 2);
+                            graph.DrawEllipse(killPen, realPoint.X - (sysCircleSize + killCircleSize), realPoint.Y - (sysCircleSize + killCircleSize), (sysCircleSize + killCircleSize) * 2, (sysCircleSize + killCircleSize) * 2);
                         }
                         else
                         {
                             float[] dashValues = { 1, 1, 2, 2, 4, 4 };
-                            bluePen.DashPattern = dashValues;
+                            killPen.DashPattern = dashValues;
 
                             // The animation cycle rotates the dashed ring's start angle, in steps
                             // of 30, 20 and 10 degrees for kills, intel and alts, so each kind
                             // turns at its own speed.
-                            graph.DrawArc(bluePen, realPoint.X - (sysCircleSize + killCircleSize), realPoint.Y - (sysCircleSize + killCircleSize), (sysCircleSize + killCircleSize) * 2, (sysCircleSize + killCircleSize) * 2, 1 * 30 * animationCycleKills.Value, 360);
+                            graph.DrawArc(killPen, realPoint.X - (sysCircleSize + killCircleSize), realPoint.Y - (sysCircleSize + killCircleSize), (sysCircleSize + killCircleSize) * 2, (sysCircleSize + killCircleSize) * 2, 1 * 30 * animationCycleKills.Value, 360);
                         }
 
 
@@ -428,9 +428,9 @@ namespace Quesadilla.Classes
                                 graph.DrawArc(pen, realPoint.X - (sysCircleSize + circleSize), realPoint.Y - (sysCircleSize + circleSize), (sysCircleSize + circleSize) * 2, (sysCircleSize + circleSize) * 2, 1 * 20 * animationCycleIntel.Value, 360);
                             }
 
-                            foreach (AlertQueueItem q in currentSystem.solarSystem.Alerts.Where(o => o.isFaction == false && o.isDecloak == false && o.Kill == null))
+                            foreach (AlertQueueItem alert in currentSystem.solarSystem.Alerts.Where(o => o.isFaction == false && o.isDecloak == false && o.Kill == null))
                             {
-                                stringBuilder.AppendLine(q.Entry.LogTime + " " + q.Entry.LineContent);
+                                stringBuilder.AppendLine(alert.Entry.LogTime + " " + alert.Entry.LineContent);
                             }
                         }
                     }
