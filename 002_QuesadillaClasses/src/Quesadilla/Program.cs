@@ -84,14 +84,13 @@ namespace Quesadilla
             Universe.ReadItemTypes("Quesadilla.ItemTypes.Json");
             Universe.ReadESICharacters(CHARACTER_CACHE_FILE);
             CharacterList = new List<Character>();
-            int webhost_port = MainConfiguration.IntegrationPort;
             // The host is started but not awaited. It runs alongside the UI and does not block
             // Application.Run. It listens only on localhost at the configured port.
             _ = new WebHostBuilder()
                 .UseContentRoot(Directory.GetCurrentDirectory())
                 .UseKestrel()
                 .UseStartup<Startup>()
-                .UseUrls("http://localhost:" + webhost_port.ToString())
+                .UseUrls("http://localhost:" + MainConfiguration.IntegrationPort)
                 .Build().RunAsync();
 
 
@@ -160,7 +159,7 @@ namespace Quesadilla
             // Names that are blank or only whitespace are ignored; a null name throws. Duplicates
             // are not checked.
             if (characterName.Trim().Length == 0) return;
-            CharacterList.Add(new Character() { CharacterName = characterName.Trim(), IsClientActive = false }); ;
+            CharacterList.Add(new Character() { CharacterName = characterName.Trim(), IsClientActive = false });
             Log.Information("New character found: " + characterName);
         }
 
@@ -346,13 +345,9 @@ namespace Quesadilla
             ActiveAlerts.Enqueue(alert);
             if (alert.Path != null)
             {
-                var systemId = alert.Path.ToSystemId;
-                if (systemId != null)
-                {
-                    // The alert is attached to the system here; ExpireAlerts detaches it again
-                    // when it expires.
-                    Universe.AddAlert(alert.Path.ToSystemId, alert);
-                }
+                // The alert is attached to the system here; ExpireAlerts detaches it again
+                // when it expires.
+                Universe.AddAlert(alert.Path.ToSystemId, alert);
             }
         }
 
