@@ -41,15 +41,11 @@ namespace Quesadilla.Classes
             // Copy simple properties
             foreach (PropertyInfo property in typeof(Config).GetProperties().Where(o => o.PropertyType == typeof(Color) || o.PropertyType == typeof(int) || o.PropertyType == typeof(string) || o.PropertyType == typeof(bool)))
             {
-                // Re-fetches the same property by name. The property comes from GetProperties on
-                // this type, so the lookup finds it. Every property matched here has a public
-                // setter, and a get-only property added later with one of these types would make
-                // SetValue throw.
-                PropertyInfo propertyInfo = typeof(Config).GetProperty(property.Name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.IgnoreCase | BindingFlags.ExactBinding);
+                // Every property matched here has a public setter, and a get-only property added
+                // later with one of these types would make SetValue throw.
                 // Color, int and bool are value types and string is immutable, so a plain
                 // assignment is enough to make the copy independent.
-                var value = propertyInfo.GetValue(this);
-                propertyInfo.SetValue(c, value);
+                property.SetValue(c, property.GetValue(this));
             }
 
             // Copy points
@@ -80,33 +76,33 @@ namespace Quesadilla.Classes
             // Each AlertConfig is rebuilt field by field, so edits to an alert in the copy stay
             // out of the original. A field added to AlertConfig must be added to this initialiser
             // or it resets in every copy.
-            foreach (var AlertConfig in AlertConfiguration)
+            foreach (var alertConfig in AlertConfiguration)
             {
                 c.AlertConfiguration.Add(new AlertConfig()
                 {
-                    AlertRangeType = AlertConfig.AlertRangeType,
-                    AlertType = AlertConfig.AlertType,
-                    CustomTriggerEverySeconds = AlertConfig.CustomTriggerEverySeconds,
-                    Enabled = AlertConfig.Enabled,
-                    FriendlyName = AlertConfig.FriendlyName,
-                    Jumps1Comparison = AlertConfig.Jumps1Comparison,
-                    MenuDisplay = AlertConfig.MenuDisplay,
-                    TextDisplay = AlertConfig.TextDisplay,
-                    Jumps1Number = AlertConfig.Jumps1Number,
-                    Jumps2Comparison = AlertConfig.Jumps2Comparison,
-                    SoundFile = AlertConfig.SoundFile,
-                    Jumps2Number = AlertConfig.Jumps2Number,
-                    TriggerText = AlertConfig.TriggerText
+                    AlertRangeType = alertConfig.AlertRangeType,
+                    AlertType = alertConfig.AlertType,
+                    CustomTriggerEverySeconds = alertConfig.CustomTriggerEverySeconds,
+                    Enabled = alertConfig.Enabled,
+                    FriendlyName = alertConfig.FriendlyName,
+                    Jumps1Comparison = alertConfig.Jumps1Comparison,
+                    MenuDisplay = alertConfig.MenuDisplay,
+                    TextDisplay = alertConfig.TextDisplay,
+                    Jumps1Number = alertConfig.Jumps1Number,
+                    Jumps2Comparison = alertConfig.Jumps2Comparison,
+                    SoundFile = alertConfig.SoundFile,
+                    Jumps2Number = alertConfig.Jumps2Number,
+                    TriggerText = alertConfig.TriggerText
                 });
             }
             // The LogfileConfig and CSSData entries are rebuilt like the alerts.
-            foreach (var LogfileConfig in Logfiles)
+            foreach (var logfileConfig in Logfiles)
             {
-                c.Logfiles.Add(new LogfileConfig() { Enabled = LogfileConfig.Enabled, FriendlyName = LogfileConfig.FriendlyName, Logfile = LogfileConfig.Logfile, LogType = LogfileConfig.LogType });
+                c.Logfiles.Add(new LogfileConfig() { Enabled = logfileConfig.Enabled, FriendlyName = logfileConfig.FriendlyName, Logfile = logfileConfig.Logfile, LogType = logfileConfig.LogType });
             }
-            foreach (var CSSData in CSSData)
+            foreach (var cssData in CSSData)
             {
-                c.CSSData.Add(new CSSData() { Name = CSSData.Name, FriendlyName = CSSData.FriendlyName, CSS = CSSData.CSS });
+                c.CSSData.Add(new CSSData() { Name = cssData.Name, FriendlyName = cssData.FriendlyName, CSS = cssData.CSS });
             }
 
             // Repeats the assignment made in the initialiser; the result is the same point.
