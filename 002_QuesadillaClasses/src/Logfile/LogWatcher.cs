@@ -269,14 +269,14 @@ namespace Quesadilla.Classes.Logfile
             }
             else if ((match = DecloakRegex.Match(text)).Success)
             {
-                RaiseAlert(AlertType(AlertConfigType.Decloak), new AlertQueueItem() { Entry = entry, isDecloak = true, Context = match.Groups[1].Value }, character, "");
+                RaiseAlert(EnabledAlertConfig(AlertConfigType.Decloak), new AlertQueueItem() { Entry = entry, isDecloak = true, Context = match.Groups[1].Value }, character, "");
             }
             else if (text.StartsWith("(notify)") && text.Contains("deactivates"))
             {
                 AlertConfigType? ended = text.Contains("full") ? AlertConfigType.MiningEndedFull : text.Contains("asteroid") ? AlertConfigType.MiningEndedRoidPopped : (AlertConfigType?)null;
                 if (ended != null)
                 {
-                    RaiseAlert(AlertType(ended.Value), new AlertQueueItem() { Entry = entry, isMiningOver = true }, character, "");
+                    RaiseAlert(EnabledAlertConfig(ended.Value), new AlertQueueItem() { Entry = entry, isMiningOver = true }, character, "");
                 }
             }
         }
@@ -289,7 +289,7 @@ namespace Quesadilla.Classes.Logfile
             line.Text = entry.LineContent;
             AddLine(Program.Combat, character, line);
 
-            AlertConfig factionConfig = AlertType(AlertConfigType.FactionSpawn);
+            AlertConfig factionConfig = EnabledAlertConfig(AlertConfigType.FactionSpawn);
             if (factionConfig == null || !FactionPrefixes.Any(o => entity.StartsWith(o))) return;
             // At most one faction alert per character in CustomTriggerEverySeconds, counted from the
             // character's creation or its last faction alert.
@@ -302,7 +302,7 @@ namespace Quesadilla.Classes.Logfile
             RaiseAlert(factionConfig, new AlertQueueItem() { Entry = entry, isFaction = true, Context = entity }, character, "");
         }
 
-        private static AlertConfig AlertType(AlertConfigType alertType)
+        private static AlertConfig EnabledAlertConfig(AlertConfigType alertType)
         {
             return Program.MainConfiguration.AlertConfiguration.Find(o => o.Enabled && o.AlertType == alertType);
         }
