@@ -21,9 +21,9 @@ namespace Tests
             Environment.SetEnvironmentVariable("ZKILL_REDISQ_URL", $"http://localhost:{StartStandIn(ZKillTests.StandInKillmails())}/listen.php?queueID=");
             try
             {
-                using (Program.q = new Quesadilla.Quesadilla())
+                using (Program.MainWindow = new Quesadilla.Quesadilla())
                 {
-                    Program.q.Show();
+                    Program.MainWindow.Show();
                     Program.ZKillHandler.ZKillFeed.Resume();
                     DateTime until = DateTime.Now.AddSeconds(20);
                     while (Program.ActiveAlerts.IsEmpty && DateTime.Now < until)
@@ -42,10 +42,10 @@ namespace Tests
                     settings.MainWindowBackgroundColour = Color.Navy;
                     Program.SaveAndReloadConfiguration(settings);
 
-                    Assert.False(Program.q.TopMost);
-                    Assert.Equal(Color.Navy.ToArgb(), Program.q.BackColor.ToArgb());
+                    Assert.False(Program.MainWindow.TopMost);
+                    Assert.Equal(Color.Navy.ToArgb(), Program.MainWindow.BackColor.ToArgb());
                     Assert.False(Config.Load(Program.configuration_filename).StayOnTop);
-                    Program.q.Close();
+                    Program.MainWindow.Close();
                 }
                 Assert.True(File.Exists(Program.CHARACTER_CACHE_FILE));
             }

@@ -47,7 +47,7 @@ namespace Quesadilla
         private static EVEStandardAPI esiClient;
         public static ESIWorker ESIHandler;
         public static UniverseManager Universe;
-        public static Quesadilla q = null;
+        public static Quesadilla MainWindow = null;
         public static ZKill ZKillHandler = new ZKill();
         public static Config MainConfiguration = new Config();
         public static List<QuesadillaSound> Sounds = new List<QuesadillaSound>();
@@ -96,7 +96,7 @@ namespace Quesadilla
 
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(q = new Quesadilla());
+            Application.Run(MainWindow = new Quesadilla());
             // The configuration is saved only after the main form closes normally.
             MainConfiguration.Save(configuration_filename);
         }
@@ -110,7 +110,7 @@ namespace Quesadilla
         {
             MainConfiguration = c;
             c.Save(Program.configuration_filename);
-            q.ReloadConfiguration();
+            MainWindow.ReloadConfiguration();
         }            
 
 
