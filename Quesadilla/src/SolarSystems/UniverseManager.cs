@@ -79,9 +79,7 @@ namespace Quesadilla.Classes.SolarSystems
             {
                 if (File.Exists(jsonFile))
                 {
-                    StreamReader file = new StreamReader(jsonFile);
-                    string json = file.ReadToEnd();
-                    file.Close();
+                    string json = File.ReadAllText(jsonFile);
                     this.ESICharacters = JsonConvert.DeserializeObject<Dictionary<int, ESICharacter>>(json);
                 }
             }
